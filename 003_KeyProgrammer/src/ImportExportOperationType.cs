@@ -1,0 +1,8 @@
+namespace KeyProgrammer
+{
+    enum ImportExportOperationType
+    {
+        Import,
+        Export
+    }
+}

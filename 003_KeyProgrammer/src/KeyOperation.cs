@@ -1,0 +1,12 @@
+namespace KeyProgrammer
+{
+    enum KeyOperation
+    {
+        Nothing,
+        DrasaVioOtp,
+        DrasaVioCR,
+        YubicoOtp,
+        Clear,
+        ScanCode
+    }
+}
