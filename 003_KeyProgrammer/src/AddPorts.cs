@@ -6,8 +6,6 @@ namespace KeyProgrammer
     using System.Threading;
     using System.Windows.Forms;
 
-    using YubikeyLibNET;
-
     public class AddPorts
     {
         private BackgroundWorker bw;

@@ -1,4 +1,3 @@
-using Melvator.DrasaVio.Utilities;
 using System.Xml.Serialization;
 
 namespace Melvator.DrasaVio.DataStore.Serialization
