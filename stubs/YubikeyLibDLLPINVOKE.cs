@@ -219,7 +219,11 @@ internal class YubikeyLibDLLPINVOKE {
     return (int)YKLIB_RC.YKLIB_OK;
   }
 
-  public static int CYkLib_waitForCompletion__SWIG_0(HandleRef h, ushort maxWait, byte[] respBuffer, byte respLen, IntPtr timerVal) { return Complete(h, respBuffer, respLen); }
+  // A stand-in key never waits for a touch, so no time is left on the timer.
+  public static int CYkLib_waitForCompletion__SWIG_0(HandleRef h, ushort maxWait, byte[] respBuffer, byte respLen, HandleRef timerVal) {
+    if (timerVal.Handle != IntPtr.Zero) Marshal.WriteInt16(timerVal.Handle, 0);
+    return Complete(h, respBuffer, respLen);
+  }
   public static int CYkLib_waitForCompletion__SWIG_1(HandleRef h, ushort maxWait, byte[] respBuffer, byte respLen) { return Complete(h, respBuffer, respLen); }
   public static int CYkLib_waitForCompletion__SWIG_2(HandleRef h, ushort maxWait, byte[] respBuffer) { return Complete(h, respBuffer, respBuffer.Length); }
   public static int CYkLib_waitForCompletion__SWIG_3(HandleRef h, ushort maxWait) { return Complete(h, null, 0); }

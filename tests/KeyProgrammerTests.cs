@@ -102,7 +102,7 @@ namespace KeyProgrammer.Tests
             CYkLib yk = new CYkLib();
             string[] names = Enumerable.Range(0, yk.enumPorts()).Select(i => yk.getPortName((ushort)i)).ToArray();
             var reported = new System.Collections.Generic.List<string>();
-            AddPorts addPorts = new AddPorts(yk, new System.Collections.Generic.List<string>(), name => { lock (reported) reported.Add(name.TrimEnd('\0')); });
+            AddPorts addPorts = new AddPorts(yk, new System.Collections.Generic.List<string>(), name => { lock (reported) reported.Add(name); });
             try
             {
                 PumpUntil(() => { lock (reported) return reported.Count >= Ports; });

@@ -62,8 +62,8 @@ namespace KeyProgrammer
                             if (Yubikey.getPortName(i, name, 260) == false)
                                 break;
 
-                            string properName = name;
-                            if (!a.ExistingPortNames.Contains(properName))
+                            string properName = name.TrimEnd('\0');
+                            if (properName.Length > 0 && !a.ExistingPortNames.Contains(properName))
                             {
                                 // Need to invoke the delegate to add in the other thread.
                                 a.ExistingPortNames.Add(properName);

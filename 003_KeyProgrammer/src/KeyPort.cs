@@ -182,6 +182,7 @@ namespace KeyProgrammer
             lock (this) currentState = state;
             if (currentState.state == States.ERROR)
             {
+                yk.closeKey();
                 r.state = currentState.state;
                 return r;
             }

@@ -55,7 +55,7 @@ namespace KeyProgrammer
 
         void AddPort(string portName)
         {
-            ListViewItem row = ports.Items.Add(portName.TrimEnd('\0'));
+            ListViewItem row = ports.Items.Add(portName);
             row.SubItems.Add("");
             row.SubItems.Add("");
             args.totalPorts++;

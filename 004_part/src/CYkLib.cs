@@ -157,7 +157,7 @@ public class CYkLib : IDisposable {
   }
 
   public YKLIB_RC waitForCompletion(ushort maxWait, byte[] respBuffer, byte respLen, SWIGTYPE_p_unsigned_short timerVal) {
-    YKLIB_RC ret = (YKLIB_RC)YubikeyLibDLLPINVOKE.CYkLib_waitForCompletion__SWIG_0(swigCPtr, maxWait, respBuffer, respLen, IntPtr.Zero);
+    YKLIB_RC ret = (YKLIB_RC)YubikeyLibDLLPINVOKE.CYkLib_waitForCompletion__SWIG_0(swigCPtr, maxWait, respBuffer, respLen, SWIGTYPE_p_unsigned_short.getCPtr(timerVal));
     return ret;
   }
 

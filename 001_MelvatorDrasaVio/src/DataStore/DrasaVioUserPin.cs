@@ -56,9 +56,9 @@ namespace Melvator.DrasaVio.DataStore
                 .ToString();
         }
 
-        public virtual DrasaVioHash Clone()
+        public virtual DrasaVioUserPin Clone()
         {
-            return (DrasaVioHash) MemberwiseClone();
+            return (DrasaVioUserPin) MemberwiseClone();
         }
         
         /// <summary>

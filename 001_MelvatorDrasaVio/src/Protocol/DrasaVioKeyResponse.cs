@@ -28,7 +28,7 @@ namespace Melvator.DrasaVio.Protocol {
         public override string ToString() {
             return new StringBuilder("DrasaVioKeyResponse [")
                 .Append("Status=").Append(status)
-                .Append("; AesKey=").Append(aesKey == null ? "<null>" : Hex.Encode(aesKey))
+                .Append("; AesKey=").Append(aesKey == null ? "<null>" : "<hidden>")
                 .Append("]")
                 .ToString();
         }

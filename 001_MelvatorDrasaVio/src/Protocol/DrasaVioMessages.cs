@@ -238,13 +238,11 @@ namespace Melvator.DrasaVio.Protocol
         /// <summary>
         /// Holds a <see cref="DrasaVioMsChap2ValidationRequest"/> message.
         /// </summary>
+        [ProtoMember(12)]
         public DrasaVioMsChap2ValidationRequest MsChap2ValidationRequestMessage
         {
             get
             {
-                // This property and its response partner carry no ProtoMember attribute, so
-                // protobuf-net never writes or reads them; tags 12 and 13 are absent from the
-                // wire.
                 return GetAs<DrasaVioMsChap2ValidationRequest>();
             }
 
@@ -257,6 +255,7 @@ namespace Melvator.DrasaVio.Protocol
         /// <summary>
         /// Holds a <see cref="DrasaVioMsChap2ValidationResponse"/> message.
         /// </summary>
+        [ProtoMember(13)]
         public DrasaVioMsChap2ValidationResponse MsChap2ValidationResponseMessage
         {
             get
@@ -911,11 +910,12 @@ namespace Melvator.DrasaVio.Protocol
         /// message instance, and all message data within.</returns>
         public DrasaVioMessage Clone()
         {
-            // MemberwiseClone shares the operation ids reference with the original; only the
-            // payload is copied deeper.
+            // The operation ids get their own copy too, so changing the clone's ids leaves the
+            // original's alone.
             DrasaVioMessage result = (DrasaVioMessage)this.MemberwiseClone();
             // How deep the payload copy goes depends on each payload type's own Clone.
             result.message = CloneUtil.SafeClone(this.message);
+            result.ids = this.ids == null ? null : this.ids.Clone();
 
             return result;
         }

@@ -151,11 +151,15 @@ namespace Melvator.DrasaVio.Protocol
 
 		public override DrasaVioNpsRadiusMessage Clone()
 		{
+			// The packet maps hold the edits, so they are copied into the lists first.
+			DeconstructObjectModel();
 			DrasaVioNpsRadiusMessage clone = base.Clone();
 			// The base clone copies fields memberwise. Without these lines the clone would share
-			// the attribute lists with the original, and clearing one would empty the other.
+			// the attribute lists and packets with the original, and clearing one would empty the
+			// other.
 			clone.requestRadiusAttributes = CloneUtil.SafeClone(clone.requestRadiusAttributes);
 			clone.responseRadiusAttributes = CloneUtil.SafeClone(clone.responseRadiusAttributes);
+			clone.ConstructAttributeModel();
 			return clone;
 		}
 

@@ -145,20 +145,20 @@ namespace Melvator.DrasaVio.Protocol {
         }
 
         public override string ToString() {
-            // The summary prints the public ID and OTP in ModHex and the secrets in hex.
+            // The summary prints the public ID and OTP in ModHex; the secrets are hidden.
             // UpdateAesProtectionKey is not printed.
             return new StringBuilder("DrasaVioProvisionRequest [")
                 .Append("PublicId=").Append(publicId == null ? "<null>" : ModHex.Encode(publicId))
-                .Append("; AesKey=").Append(aesKey == null ? "<null>" : Hex.Encode(aesKey))
+                .Append("; AesKey=").Append(aesKey == null ? "<null>" : "<hidden>")
                 .Append("; Username=").Append(username)
                 .Append("; Domain=").Append(domain)
-                .Append("; AesProtectionKey=").Append(aesProtectionKey == null ? "<null>" : Hex.Encode(aesProtectionKey))
+                .Append("; AesProtectionKey=").Append(aesProtectionKey == null ? "<null>" : "<hidden>")
                 .Append("; Otp=").Append(otp == null ? "<null>" : ModHex.Encode(otp))
-                .Append("; PasswordHash=").Append(passwordHash == null ? "<null>" : Hex.Encode(passwordHash))
+                .Append("; PasswordHash=").Append(passwordHash == null ? "<null>" : "<hidden>")
                 .Append("; SubType=").Append(subType)
-                .Append("; ChallengeResponseSecret=").Append(challengeResponseSecret == null ? "<null>" : Hex.Encode(challengeResponseSecret))
+                .Append("; ChallengeResponseSecret=").Append(challengeResponseSecret == null ? "<null>" : "<hidden>")
                 .Append("; SerialNumber=").Append(serialNumber)
-                .Append("; OathSecret=").Append(oathSecret == null ? "<null>" : Hex.Encode(oathSecret))
+                .Append("; OathSecret=").Append(oathSecret == null ? "<null>" : "<hidden>")
                 .Append("; TokenType=").Append(tokenType)
                 .Append("; BootstrapOperation=").Append(bootstrapOperation)
                 .Append("; DescriptiveID=").Append(descriptiveID)

@@ -111,48 +111,43 @@ namespace Melvator.DrasaVio.Protocol {
             UnhandledVisit(response);
         }
 
-        /// <summary>
-        /// The methods from here on are not virtual. A subclass method with the same name hides
-        /// them instead of overriding them, so calls made through this class type still reach
-        /// UnhandledVisit.
-        /// </summary>
-        public void VisitSetDpapiKeysRequest(DrasaVioSetDpapiKeysRequest request) {
+        public virtual void VisitSetDpapiKeysRequest(DrasaVioSetDpapiKeysRequest request) {
             UnhandledVisit(request);
         }
 
-        public void VisitRetrieveDpapiKeyRequest(DrasaVioRetrieveDpapiKeyRequest request) {
+        public virtual void VisitRetrieveDpapiKeyRequest(DrasaVioRetrieveDpapiKeyRequest request) {
             UnhandledVisit(request);
         }
 
-        public void VisitRetrieveDpapiKeyResponse(DrasaVioRetrieveDpapiKeyResponse response) {
+        public virtual void VisitRetrieveDpapiKeyResponse(DrasaVioRetrieveDpapiKeyResponse response) {
             UnhandledVisit(response);
         }
 
-        public void VisitGetHashRequest(DrasaVioGetHashRequest request) {
+        public virtual void VisitGetHashRequest(DrasaVioGetHashRequest request) {
             UnhandledVisit(request);
         }
 
-        public void VisitGetHashResponse(DrasaVioGetHashResponse response) {
+        public virtual void VisitGetHashResponse(DrasaVioGetHashResponse response) {
             UnhandledVisit(response);
         }
 
-        public void VisitCacheKeyMappingRequest(DrasaVioCacheKeyMappingRequest request) {
+        public virtual void VisitCacheKeyMappingRequest(DrasaVioCacheKeyMappingRequest request) {
             UnhandledVisit(request);
         }
 
-        public void VisitLogEventRequest(DrasaVioLogEventRequest request) {
+        public virtual void VisitLogEventRequest(DrasaVioLogEventRequest request) {
             UnhandledVisit(request);
         }
 
-        public void VisitSetComputerLocation(DrasaVioSetComputerLocation request) {
+        public virtual void VisitSetComputerLocation(DrasaVioSetComputerLocation request) {
             UnhandledVisit(request);
         }
 
-        public void VisitGetComputerRequest(DrasaVioGetComputersRequest request) {
+        public virtual void VisitGetComputerRequest(DrasaVioGetComputersRequest request) {
             UnhandledVisit(request);
         }
 
-        public void VisitGetComputerResponse(DrasaVioGetComputersResponse response) {
+        public virtual void VisitGetComputerResponse(DrasaVioGetComputersResponse response) {
             UnhandledVisit(response);
         }
     }

@@ -171,6 +171,16 @@ namespace Melvator.Security
                 isProtected = false;
             }
         }
+
+        /// <summary>
+        /// An unprotected clone pins its own copy of the key rather than sharing the original's pin.
+        /// </summary>
+        public override AesKey Clone()
+        {
+            ProtectedAesKey clone = (ProtectedAesKey)base.Clone();
+            clone.handle = handle.IsAllocated ? GCHandle.Alloc(clone.KeyBytes, GCHandleType.Pinned) : new GCHandle();
+            return clone;
+        }
     } // ProtectedAesKey
 
     // -------------------- ProtectedBytesBase

@@ -44,7 +44,7 @@ namespace Melvator.DrasaVio.DataStore.Serialization
 				using (var reader = new StreamReader(FilePath))
 				{
 					string line;
-					while ((line = reader.ReadLine()) != null)
+					while (!Stop && (line = reader.ReadLine()) != null)
 					{
 						// Yubitrap format from source Yubico tool:
 						// (slot),(public id Hex),(secret id Hex),(aes key Hex),(last read counter Hex)
@@ -142,6 +142,12 @@ namespace Melvator.DrasaVio.DataStore.Serialization
 							{
 								recordDesc = dex.Message;
 							}
+						}
+						catch (Exception ex)
+						{
+							// a value that does not decode fails this row only
+							recordsFailed++;
+							recordDesc = ex.Message;
 						}
 
 						// track record import details

@@ -237,10 +237,16 @@ namespace Melvator.Configuration
 			}
 			else
 			{
-				// Enum.Parse also accepts numeric strings and comma-separated flag names, and
-				// throws ArgumentException rather than ConfigurationException for unknown names,
-				// so an invalid value does not get the documented exception type.
-				retval = (T) Enum.Parse(typeof(T), s, true);
+				// Enum.Parse also accepts numeric strings and comma-separated flag names.
+				try
+				{
+					retval = (T) Enum.Parse(typeof(T), s, true);
+				}
+				catch (ArgumentException e)
+				{
+					throw new ConfigurationException(
+						string.Format("Invalid {0} value for key {1}: {2}", typeof(T).Name, key, s), e);
+				}
 			}
 			return retval;
 		}
@@ -279,11 +285,18 @@ namespace Melvator.Configuration
 		/// <exception cref="ConfigurationException">if type is not found or the wrong type is instantiated.</exception>
 		private static T CreateInstance<T>(string typeName)	where T: class
 		{
-			// Type.GetType with throwOnError true and ignoreCase true throws TypeLoadException and
-			// similar for unknown names instead of ConfigurationException. The type needs a public
-			// parameterless constructor, and a bare type name resolves only against the calling
-			// assembly and mscorlib.
-			T result = Activator.CreateInstance(Type.GetType(typeName, true, true)) as T;
+			// The type needs a public parameterless constructor, and a bare type name resolves only
+			// against the calling assembly and mscorlib.
+			T result;
+			try
+			{
+				result = Activator.CreateInstance(Type.GetType(typeName, true, true)) as T;
+			}
+			catch (Exception e)
+			{
+				throw new ConfigurationException(
+					string.Format("Cannot create an instance of {0}", typeName), e);
+			}
 
 			// "as T" yields null for an instance of the wrong type, which is reported here.
 			if (result == null)

@@ -123,9 +123,8 @@ namespace Melvator.Configuration
 
 			foreach (KeyValuePair<string, object> pair in configValues)
 			{
-				// AppendFormat treats the key as a format string, so a key containing '{' or '}'
-				// throws FormatException. Values are written in plain text, protected or not.
-				buffer.AppendFormat(pair.Key).Append('=').Append(pair.Value).Append("; ");
+				// Values are written in plain text, protected or not.
+				buffer.Append(pair.Key).Append('=').Append(pair.Value).Append("; ");
 			}
 			buffer.Append("]");
 			return buffer.ToString();
@@ -154,16 +153,16 @@ namespace Melvator.Configuration
 		}
 
 		/// <summary>
-		/// Returns the binary data stored under the specified key.  If the data cannot
-		/// be cast to binary, then this instance just returns null.
+		/// Returns the binary data stored under the specified key.  If the key is not
+		/// configured or the data cannot be cast to binary, then this instance just returns null.
 		/// </summary>
 		/// <param name="name">the config key.</param>
 		/// <returns>the binary data referenced by <paramref name="name"/></returns>
 		public byte[] GetBinary(string name)
 		{
-			// The indexer throws KeyNotFoundException for a missing key; only a value of another
-			// type yields null.
-			return configValues[name] as byte[];
+			object value;
+			configValues.TryGetValue(name, out value);
+			return value as byte[];
 		}
 		/// <summary>
 		/// Returns the named child of this configuration, or null if there is no configured

@@ -38,8 +38,11 @@ namespace Melvator.Configuration
 
         public void Dispose()
         {
-            key.Close();
-            key = null;
+            if (key != null)
+            {
+                key.Close();
+                key = null;
+            }
         }
 
         public string Name
@@ -70,8 +73,9 @@ namespace Melvator.Configuration
         {
             CheckDisposed();
             // A missing value converts to 0. GetValue returns a DWORD as Int32, so a stored value
-            // above 0x7FFFFFFF arrives negative and Convert.ToUInt32 throws OverflowException.
-            return Convert.ToUInt32(key.GetValue(name));
+            // above 0x7FFFFFFF arrives negative and is taken back bit for bit.
+            object value = key.GetValue(name);
+            return value is int ? unchecked((UInt32)(int)value) : Convert.ToUInt32(value);
         }
 
 
