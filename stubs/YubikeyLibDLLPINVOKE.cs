@@ -1,7 +1,7 @@
 /*
  * STAND-IN, not the real thing: the native YubiKey library and the YubiKeys on its ports can't be
  * had here. This file takes the place of the library's entry points so that the wrapper in
- * 004_part/src and KeyProgrammer run. CYkLib, CONFIG and STATUS records are managed objects behind
+ * YubikeyLibNET/src and KeyProgrammer run. CYkLib, CONFIG and STATUS records are managed objects behind
  * their IntPtr handles. YKLIB_STANDIN_KEYS (default 1) says how many keys are plugged in, each on
  * its own port with its own serial number and both slots empty. A key keeps what is written to its
  * slots for the life of the process, ignores a write to a slot protected by an access code unless
