@@ -1,70 +1,80 @@
+using System;
+using System.IO;
+
+using ProtoBuf;
+using ProtoBuf.Meta;
+
 namespace Melvator.DrasaVio.Protocol
 {
-    using System;
-    using System.IO;
-
-    using ProtoBuf;
-
     /// <summary>
-    /// Serializes and deserializes <see cref="DrasaVioMessage"/> instances over
-    /// a stream.
+    /// Drasavio Protocol Introduction:
+    /// 
+    /// The purpose of the DrasaVio Authentication Protocol is to facilitate authentication against
+    /// an DrasaVio service, with a particular focus on LDAP / Active Directory
+    /// authentication. 
+    /// 
+    /// The DrasaVio Authentication Protocol is designed with enough flexibility to be used to
+    /// authenicate against various identity sources of different credential types, with a
+    /// focus on LDAP / Active Directory services. The protocol is designed to be portable so
+    /// that it could be implemented in a library, service or appliance -- requiring a lot of care
+    /// regarding the hosting environment requirements.
+    /// 
+    /// Message Definition:
+    /// 
+    /// Currently, the DrasaVio message is implemented in Protocol Buffers format. This enables
+    /// high efficiency in payload size and a variety of language bindings.
+    /// 
+    /// The DrasaVio message is designed to be very flexible to accomodate different authentication
+    /// credentials and IAs so as to be a framework rather than a message specification.
     /// </summary>
-    public class DrasaVioProtocol<MessageType> 
-        where MessageType : new()
+    public class DrasaVioProtocol
     {
         /// <summary>
-        /// Serializes a throwaway default instance once so protobuf-net builds its model for the
-        /// type before the first real message.
+        /// Basically a NOOP, initializes the ProtoBuf Stream Infrastructure.
         /// </summary>
         public virtual void Initialize()
         {
-            Serializer.Serialize(new MemoryStream(), new MessageType());
+            MemoryStream msg = new MemoryStream();
+
+            DrasaVioMessage message = new DrasaVioMessage();
+            Serializer.Serialize(msg, message);
         }
 
         /// <summary>
-        /// Reads a <see cref="DrasaVioMessage"/> from the specified stream.
+        /// This method reads a message from the network stream.
         /// </summary>
-        /// <param name="stream">The stream from which to read the message.</param>
-        /// <returns>An <see cref="DrasaVioMessage"/> read from the stream.</returns>
-        public virtual MessageType ReadMessage(Stream stream)
+        /// <param name="stream">The stream to read the message from.</param>
+        /// <returns>The deserialized message.</returns>
+        public virtual DrasaVioMessage ReadMessage( Stream stream )
         {
-            try
-            {
-                // Deserialize reads to the end of the stream, so the stream must hold exactly one
-                // message.
-                return Serializer.Deserialize<MessageType>(stream);
-            }
-            catch (Exception e)
-            {
-                // Unable to deserialize if the client and server don't match, or the 
-                // stream is busted.  
-                throw new DrasaVioProtocolException(
-                    "Unable to deserialize message from stream.",
-                    e);
-            }
-        }
+            DrasaVioMessage message;
 
+            try
+            {
+                message = Serializer.Deserialize<DrasaVioMessage>(stream);
+            }
+            catch ( Exception e )
+            {
+                throw new DrasaVioProtocolException("Unable to deserialize message from stream.", e);
+            }
+
+            return message;
+        }
+        
         /// <summary>
-        /// Writes a specified <see cref="DrasaVioMessage"/> message to a 
-        /// <see cref="Stream"/>.
+        /// This method writes a message to the network stream.
         /// </summary>
-        /// <param name="stream">The stream to which to write the message.</param>
-        /// <param name="message">The message to write to the stream.</param>
-        public virtual void WriteMessage(Stream stream, MessageType message)
+        /// <param name="stream">The stream to write the message to.</param>
+        /// <param name="message">The message to serialize.</param>
+        public virtual void WriteMessage( Stream stream, DrasaVioMessage message)
         {
             try
             {
-                // No length prefix is written, so the reader must know where the message ends, for
-                // example by the stream closing.
                 Serializer.Serialize(stream, message);
             }
-            catch (Exception e)
+            catch ( Exception e )
             {
-                // Every serialization failure is wrapped so callers only need to catch the
-                // protocol exception.
-                throw new DrasaVioProtocolException(
-                    "Unable to serialize message into stream.",
-                    e);
+                throw new DrasaVioProtocolException("Unable to serialize message into stream.", e);
             }
         }
     }
