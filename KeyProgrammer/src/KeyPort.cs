@@ -454,14 +454,12 @@ namespace KeyProgrammer
                                     continueUnlessError(yk.readSerialBegin());
                                     byte[] response = new byte[4];
                                     continueUnlessError(yk.waitForCompletion((ushort)YubikeyLibDLL.YKLIB_MAX_SERIAL_WAIT, response, 4));
-                                    byte[] ihateupartII = new byte[4];
-                                    response.CopyTo(ihateupartII, 0);
-                                    Array.Reverse(ihateupartII);
-                                    newKeys[0].SerialNumber = BitConverter.ToInt32(ihateupartII, 0);
+                                    Array.Reverse(response);
+                                    newKeys[0].SerialNumber = BitConverter.ToInt32(response, 0);
                                     sk(newKeys[0]);
                                     if (newKeys[1] != null)
                                     {
-                                        newKeys[1].SerialNumber = BitConverter.ToInt32(ihateupartII, 0);
+                                        newKeys[1].SerialNumber = BitConverter.ToInt32(response, 0);
                                         sk(newKeys[1]);
                                     }
                                 }

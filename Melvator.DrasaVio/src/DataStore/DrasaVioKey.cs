@@ -395,14 +395,14 @@ namespace Melvator.DrasaVio.DataStore
 		/// </summary>
 		public virtual DrasaVioKey Clone()
 		{
-			var aac = (DrasaVioKey)this.MemberwiseClone();
+			var clone = (DrasaVioKey)this.MemberwiseClone();
 			// need to clone the ipaddress object too, since it is not immutable, and is referenced rather than copied by memberwise clone.
-			if( aac.lastReplayOpenSourceIP != null)
+			if( clone.lastReplayOpenSourceIP != null)
 			{
-                aac.lastReplayOpenSourceIP = new IPAddress(lastReplayOpenSourceIP.GetAddressBytes());
+                clone.lastReplayOpenSourceIP = new IPAddress(lastReplayOpenSourceIP.GetAddressBytes());
 			}
 
-			return aac;
+			return clone;
 		}
 
 	    object System.ICloneable.Clone()
