@@ -15,7 +15,7 @@ namespace YubikeyLibNET.Tests
             try
             {
                 Marshal.WriteInt16(timer, -1);
-                Assert.AreEqual(YKLIB_RC.YKLIB_OK, yk.openKey((ushort)0));
+                Assert.AreEqual(YKLIB_RC.YKLIB_OK, yk.openKey(0));
                 byte[] serial = new byte[4];
                 Assert.AreEqual(YKLIB_RC.YKLIB_PROCESSING, yk.readSerialBegin());
                 Assert.AreEqual(YKLIB_RC.YKLIB_OK, yk.waitForCompletion((ushort)YubikeyLibDLL.YKLIB_MAX_SERIAL_WAIT, serial, 4, new SWIGTYPE_p_unsigned_short(timer, false)));

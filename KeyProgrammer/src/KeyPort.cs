@@ -78,7 +78,6 @@ namespace KeyProgrammer
                 case YKLIB_RC.YKLIB_UNSUPPORTED_FEATURE:
                     if (unsupportedMeansNoKey)
                     {
-                        rcs = "YKLIB_NO_DEVICE";
                         return rc;
                     }
                     else
@@ -241,7 +240,6 @@ namespace KeyProgrammer
         STATUS WaitForReady(out YKLIB_RC rc)
         {
             STATUS val = new STATUS();
-            rc = YKLIB_RC.YKLIB_NOT_READY;
             rc = yk.readStatus(val);
             while (rc == YKLIB_RC.YKLIB_NOT_READY)
             {

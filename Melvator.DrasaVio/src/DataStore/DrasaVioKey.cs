@@ -306,11 +306,11 @@ namespace Melvator.DrasaVio.DataStore
                     case Fields.CounterUpdateTimestamp: return CounterUpdateTimestamp;
                     // Enums are handed out as nullable ints, so the setter below must receive an
                     // int or null, not the enum.
-                    case Fields.TokenType: return TokenType == null ? (int?) null : (int?) TokenType;
+                    case Fields.TokenType: return TokenType == null ? null : (int?) TokenType;
                     case Fields.LastValidOtp: return LastValidOtp;
                     case Fields.LastModified: return LastModified;
                     case Fields.WhenCreated: return whenCreated;
-                    case Fields.TokenAlgorithm: return TokenAlgorithm == null ? (int?)null : (int?)TokenAlgorithm;
+                    case Fields.TokenAlgorithm: return TokenAlgorithm == null ? null : (int?)TokenAlgorithm;
 					case Fields.LastReplayOpenSourceSymbolic: return LastReplayOpenSourceSymbolic;
 					// The address is handed out as a hex string of its bytes, 4 bytes for IPv4 or
 					// 16 for IPv6, and null stays null.

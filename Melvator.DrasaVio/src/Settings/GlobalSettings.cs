@@ -124,7 +124,7 @@ namespace Melvator.DrasaVio.Settings
                     localTraceOverride = true;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 // Intentionally blank
                 // If the override is misconfigured,

@@ -48,7 +48,7 @@ namespace Melvator.DrasaVio.Util
                                     }
                                 }
                             }
-                            catch (Exception e)
+                            catch (Exception)
                             {
                             }
                         }

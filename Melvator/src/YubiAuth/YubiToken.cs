@@ -193,7 +193,7 @@ namespace Melvator.YubiAuth
             int j = 0;
             value = 0;
             for (int i = start; i <= end; i++) {
-                value = (uint) (value | ((uint) (b[i] << ((end - start - j++) * 8))));
+                value = value | ((uint) (b[i] << ((end - start - j++) * 8)));
             }
         }
 
