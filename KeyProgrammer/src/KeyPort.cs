@@ -335,11 +335,11 @@ namespace KeyProgrammer
                                                 }
 
                                                 cfg = new CONFIG();
-                                                if (args.accessCodeNew.Length == 6)
+                                                if (args.accessCodeNew.Length == YubikeyLibDLL.ACC_CODE_SIZE)
                                                 {
                                                     cfg.accCode = args.accessCodeNew;
                                                 }
-                                                byte[] key = Melvator.Security.CryptoUtil.GetRandomBytes(16);
+                                                byte[] key = Melvator.Security.CryptoUtil.GetRandomBytes(YubikeyLibDLL.KEY_SIZE);
                                                 cfg.key = key;
 
                                                 byte[] _public;
@@ -355,7 +355,7 @@ namespace KeyProgrammer
                                                 cfg._fixed = _public;
 
 
-                                                byte[] _private = Melvator.Security.CryptoUtil.GetRandomBytes(6);
+                                                byte[] _private = Melvator.Security.CryptoUtil.GetRandomBytes(YubikeyLibDLL.UID_SIZE);
                                                 cfg.uid = _private;
 
                                                 cfg.tktFlags = (byte)args.postOTPAction;
@@ -374,18 +374,18 @@ namespace KeyProgrammer
                                         case KeyOperation.DrasaVioCR:
                                             {
                                                 cfg = new CONFIG();
-                                                if (args.accessCodeNew.Length == 6)
+                                                if (args.accessCodeNew.Length == YubikeyLibDLL.ACC_CODE_SIZE)
                                                 {
                                                     cfg.accCode = args.accessCodeNew;
                                                 }
                                                 byte[] key = Melvator.Security.CryptoUtil.GetRandomBytes(20);
                                                 byte[] ctr = new byte[2];
 
-                                                var nkey = new byte[16];
-                                                Array.Copy(key, nkey, 16);
+                                                var nkey = new byte[YubikeyLibDLL.KEY_SIZE];
+                                                Array.Copy(key, nkey, YubikeyLibDLL.KEY_SIZE);
                                                 cfg.key = nkey;
-                                                var uid = new byte[6];
-                                                Array.Copy(key, 16, uid, 0, 4);
+                                                var uid = new byte[YubikeyLibDLL.UID_SIZE];
+                                                Array.Copy(key, YubikeyLibDLL.KEY_SIZE, uid, 0, 4);
                                                 Array.Copy(ctr, 0, uid, 4, 2);
                                                 cfg.uid = uid;
                                                 cfg.tktFlags = (byte)YubikeyLibDLL.TKTFLAG_CHAL_RESP;
@@ -399,7 +399,7 @@ namespace KeyProgrammer
                                             throw new NotSupportedException("Yubico OTP programming is not supported");
                                         case KeyOperation.ScanCode:
                                             cfg = new CONFIG();
-                                            if (args.accessCodeNew.Length == 6)
+                                            if (args.accessCodeNew.Length == YubikeyLibDLL.ACC_CODE_SIZE)
                                             {
                                                 cfg.accCode = args.accessCodeNew;
                                             }
@@ -418,7 +418,7 @@ namespace KeyProgrammer
                                         {
                                             keyChanged = true;
                                             expectInvalidCommand = true;
-                                            if (args.accessCodeOld.Length == 6)
+                                            if (args.accessCodeOld.Length == YubikeyLibDLL.ACC_CODE_SIZE)
                                                 succ = continueUnlessError(yk.writeConfigBegin((byte)slotNumber, cfg, args.accessCodeOld));
                                             else
                                                 succ = continueUnlessError(yk.writeConfigBegin((byte)slotNumber, cfg));
@@ -428,7 +428,7 @@ namespace KeyProgrammer
                                         {
                                             if (newState.slot[slot] != YKLIB_RC.YKLIB_NOT_CONFIGURED)
                                                 expectInvalidCommand = true;
-                                            if (args.accessCodeOld.Length == 6)
+                                            if (args.accessCodeOld.Length == YubikeyLibDLL.ACC_CODE_SIZE)
                                                 succ = continueUnlessError(yk.writeConfigBegin((byte)slotNumber, null, args.accessCodeOld));
                                             else
                                                 succ = continueUnlessError(yk.writeConfigBegin((byte)slotNumber));
